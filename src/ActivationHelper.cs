@@ -52,10 +52,9 @@ namespace PCComm
                 byte[] randomBytes = new byte[1024];
                 using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
                     rng.GetBytes(randomBytes);
-                List<byte> tempList = new List<byte>(randomBytes);
 
                 TextWriter tw = new StreamWriter(aesFilePath);
-                tw.Write(StringUtil.ByteToHexWithoutSpace(tempList.ToArray()));
+                tw.Write(StringUtil.ByteToHexWithoutSpace(randomBytes));
                 tw.Close();
 
                 FileAttributes attributes = File.GetAttributes(aesFilePath);
