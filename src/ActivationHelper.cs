@@ -28,14 +28,14 @@ namespace PCComm
                 Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + DirectoryForKey);
             }
 
-            string DesFileName = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + DirectoryForKey + "\\" + "Info.txt";
+            string infoFilePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + DirectoryForKey + "\\" + "Info.txt";
             // aesFilePath is only set here, so PrepareDataStructures must run before
             // SecondActivationIsOK. Until then the path is empty and the check returns false.
             aesFilePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + DirectoryForKey + "\\" + (trybBlackBox ? aesFileNameBB : aesFileName);
             //create info file
-            if (!File.Exists(DesFileName))
+            if (!File.Exists(infoFilePath))
             {
-                TextWriter tw = new StreamWriter(DesFileName);
+                TextWriter tw = new StreamWriter(infoFilePath);
                 tw.Write("Please do not remove this system activation directory");
                 tw.Close();
             }
@@ -82,10 +82,10 @@ namespace PCComm
             {
                 FileInfo f = new FileInfo(aesFilePath);
                 RegistryKey _reg = Registry.CurrentUser.OpenSubKey(kluczRejestru, false);
-                string obj = _reg.GetValue("SecondProtection", "").ToString();
-                if (obj.Length == 0)
+                string storedValue = _reg.GetValue("SecondProtection", "").ToString();
+                if (storedValue.Length == 0)
                     return false;
-                string val = StringUtil.Decrypt(obj);
+                string val = StringUtil.Decrypt(storedValue);
 
                 if (val.CompareTo(f.CreationTime.Year.ToString("D4") + f.CreationTime.Month.ToString("D4") + f.CreationTime.Day.ToString("D4") + f.CreationTime.Hour.ToString("D4") + f.CreationTime.Minute.ToString("D4") + f.CreationTime.Second.ToString("D4")) == 0)
                     return true;
